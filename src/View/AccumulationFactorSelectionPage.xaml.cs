@@ -1,0 +1,18 @@
+using DORROVO.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DORROVO.View {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AccumulationFactorSelectionPage : ContentPage {
+        readonly AccumulationFactorSelectionViewModel _vm;
+        
+        public AccumulationFactorSelectionPage(AccumulationFactorSelectionViewModel vm) {
+            _vm = vm;
+            // Set before InitializeComponent so the ItemsSource and SelectedItem bindings resolve
+            // against vm as they are created.
+            BindingContext = vm;
+            InitializeComponent();
+        }
+    }
+}
