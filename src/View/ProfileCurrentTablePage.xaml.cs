@@ -1,4 +1,3 @@
-using DORROVO.Elements;
 using DORROVO.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

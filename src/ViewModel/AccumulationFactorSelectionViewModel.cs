@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using DORROVO.Annotations;
+using JetBrains.Annotations;
 using DORROVO.Model;
 using DORROVO.View;
 using Xamarin.Forms;

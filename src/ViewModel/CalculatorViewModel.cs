@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using DORROVO.Annotations;
+using JetBrains.Annotations;
 using DORROVO.Model;
 using DORROVO.PlatformServices;
 using DORROVO.View;

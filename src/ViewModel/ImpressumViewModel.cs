@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using DORROVO.Annotations;
+using JetBrains.Annotations;
 using Xamarin.Essentials;
 
 namespace DORROVO.ViewModel

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using DORROVO.Annotations;
+using JetBrains.Annotations;
 
 namespace DORROVO.ViewModel
 {
