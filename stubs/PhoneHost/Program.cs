@@ -2,7 +2,6 @@
 // takes typed taps and text. See the README for its commands.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Xamarin.Forms;
 
