@@ -120,6 +120,10 @@ namespace DORROVO.ViewModel
                     VoltageStr = "230";
                 else
                     VoltageStr = "400";
+                // The mode enters both formulas, so they are refreshed even when the voltage text
+                // was already the default.
+                UpdatePowerCurrent();
+                Calculate();
                 Application.Current.Properties["Mode1Phase"] = value;
             }
         }
@@ -490,8 +494,8 @@ namespace DORROVO.ViewModel
                 return;
             }
 
-            // Reached when no entry meets both limits. RecommendedProfileStr keeps its previous
-            // value.
+            // Reached when no entry meets both limits, so no cross-section is recommended.
+            RecommendedProfileStr = string.Empty;
             CalculationError = "Für die eingegebenen Parameter konnte kein Querschnitt gefunden werden. " +
                                "Bitte beachte, dass nur Querschnitte bis 300mm² unterstützt werden.";
         }
