@@ -17,5 +17,13 @@ namespace DORROVO.View
             BindingContext = viewModel;
             InitializeComponent();
         }
+
+        // Popped, by a choice or by the back key: the view model's task is completed either way.
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent == null)
+                _vm.Cancel();
+        }
     }
 }

@@ -30,7 +30,8 @@ namespace DORROVO.ViewModel
             set
             {
                 // Re-selecting the current item is ignored, so tapping it again neither completes
-                // nor navigates.
+                // nor navigates. A group is cleared when its sub-page is left without a choice, so
+                // it can be tapped again.
                 if (Equals(value, _selectedItem))
                     return;
 
@@ -45,9 +46,9 @@ namespace DORROVO.ViewModel
                 if (value.Factor is double factor)
                 {
                     // TrySetResult is used so that a second selection after completion does not
-                    // throw.
-                    _taskCompletionSource.TrySetResult(factor);
-                    Application.Current.MainPage.Navigation.PopAsync();
+                    // throw, and only the first closes the page.
+                    if (_taskCompletionSource.TrySetResult(factor))
+                        Application.Current.MainPage.Navigation.PopAsync();
                 }
                 else
                 {
@@ -68,7 +69,10 @@ namespace DORROVO.ViewModel
             await Application.Current.MainPage.Navigation.PushAsync(page);
             var result = await viewModel.SelectedAccumulationFactor;
             if (result == null)
+            {
+                SelectedItem = null;
                 return;
+            }
             _taskCompletionSource.TrySetResult(result);
             await Application.Current.MainPage.Navigation.PopAsync();
         }
@@ -78,6 +82,14 @@ namespace DORROVO.ViewModel
         /// </summary>
         private readonly TaskCompletionSource<double?> _taskCompletionSource = new TaskCompletionSource<double?>();
         public Task<double?> SelectedAccumulationFactor => _taskCompletionSource.Task;
+
+        /// <summary>
+        /// Called when the page is left. Without a choice the task completes with null.
+        /// </summary>
+        public void Cancel()
+        {
+            _taskCompletionSource.TrySetResult(null);
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
 

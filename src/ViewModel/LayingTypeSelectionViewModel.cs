@@ -30,9 +30,17 @@ namespace DORROVO.ViewModel
                 OnPropertyChanged();
                 // TrySetResult keeps the first choice, so later selections only update the
                 // binding.
-                _taskCompletionSource.TrySetResult(value);
-                Application.Current.MainPage.Navigation.PopAsync();
+                if (_taskCompletionSource.TrySetResult(value))
+                    Application.Current.MainPage.Navigation.PopAsync();
             }
+        }
+
+        /// <summary>
+        /// Called when the page is left. Without a choice the task completes with null.
+        /// </summary>
+        public void Cancel()
+        {
+            _taskCompletionSource.TrySetResult(null);
         }
 
         #region PropertyChanged

@@ -68,11 +68,15 @@ namespace DORROVO.Tests
 
             Store.SetBought(true);
             Assert.True(vm.Mode1PhaseAvailable);
-            vm.Mode1Phase = true;
-            Assert.Equal("230", vm.VoltageStr);
             // 30 A: 6 mm² in A2's single-phase column (32 A), 10 mm² three-phase (6 mm²: 29 A).
+            // The voltage is typed first, so switching the mode leaves its text as it is.
+            vm.VoltageStr = "230";
             vm.CurrentStr = "30";
             vm.LengthStr = "10";
+            Assert.Equal(10, Number(vm.RecommendedProfileStr));
+            vm.Mode1Phase = true;
+            Assert.Equal("230", vm.VoltageStr);
+            Assert.Equal(6.21, Number(vm.PowerStr));
             Assert.Equal(6, Number(vm.RecommendedProfileStr));
             // 2 · 30 A · 10 m · 0.9 / (56 · 6.9 V) = 1.4; √3 would give 1.2.
             Assert.Equal(1.4, Number(vm.ProfileForVoltageLossStr));
@@ -111,7 +115,14 @@ namespace DORROVO.Tests
 
             vm.OpenAccumulationFactorSelectionCommand.Execute(null);
             level = (AccumulationFactorSelectionViewModel)Top.BindingContext;
-            level.SelectedItem = level.AccumulationDefinitions[1];
+            var rows = (ListView)((ContentPage)Top).Content;
+            rows.NotifyRowTapped(1, null);
+            Phone.MainThread.Run();
+            // Back without a choice, then a tap on the same group.
+            Top.Navigation.PopAsync();
+            Phone.MainThread.Run();
+            Assert.Same(level, Top.BindingContext);
+            rows.NotifyRowTapped(1, null);
             Phone.MainThread.Run();
             var subLevel = (AccumulationFactorSelectionViewModel)Top.BindingContext;
             Assert.Same(level.AccumulationDefinitions[1].SubDefinitions, subLevel.AccumulationDefinitions);
