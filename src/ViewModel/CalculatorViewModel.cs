@@ -47,7 +47,7 @@ namespace DORROVO.ViewModel
         private string _calculationError;
         private ICommand _openProfileCurrentTable;
 
-        private bool _Mode1Phase;
+        private bool _mode1Phase;
         private ICommand _openImpressumCommand;
         private ICommand _startPurchaseCommand;
         private bool _readyToPurchase;
@@ -83,10 +83,10 @@ namespace DORROVO.ViewModel
             // Outside Android, single-phase is always available. On Android it is available only
             // if a stored flag is true. This must be set before Mode1Phase, whose setter ANDs with
             // it.
-            Mode1PhaseAvailable = (IsAndroid && Application.Current.Properties.TryGetValue("Mode1PhaseAvailable", out var direct1PhaseAvailableObj) && direct1PhaseAvailableObj is bool direct1PhaseAvailable && direct1PhaseAvailable) || !IsAndroid;
+            Mode1PhaseAvailable = (IsAndroid && Application.Current.Properties.TryGetValue("Mode1PhaseAvailable", out var mode1PhaseAvailableObj) && mode1PhaseAvailableObj is bool mode1PhaseAvailable && mode1PhaseAvailable) || !IsAndroid;
             // Runs last because switching to single-phase sets VoltageStr, which calls Calculate
             // and needs the laying type and the other restored fields.
-            Mode1Phase = Application.Current.Properties.TryGetValue("Mode1Phase", out var direct1PhaseObj) && direct1PhaseObj is bool direct1Phase && direct1Phase && Mode1PhaseAvailable;
+            Mode1Phase = Application.Current.Properties.TryGetValue("Mode1Phase", out var mode1PhaseObj) && mode1PhaseObj is bool mode1Phase && mode1Phase && Mode1PhaseAvailable;
         }
 
         /// <summary>
@@ -104,16 +104,16 @@ namespace DORROVO.ViewModel
 
         public bool Mode1Phase
         {
-            get => _Mode1Phase;
+            get => _mode1Phase;
             set
             {
-                if (value == _Mode1Phase)
+                if (value == _mode1Phase)
                     return;
 
                 // The equality check above compares the requested value. So a true request while
                 // unavailable still runs on as false and resets the voltage to 400.
                 value = value && Mode1PhaseAvailable;
-                _Mode1Phase = value;
+                _mode1Phase = value;
                 OnPropertyChanged();
                 // Switching mode overwrites any typed voltage with the default for that mode.
                 if (value)
