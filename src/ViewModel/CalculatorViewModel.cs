@@ -45,7 +45,7 @@ namespace DORROVO.ViewModel
         private string _profileForVoltageLossStr;
         private string _recommendedProfileStr;
         private string _calculationError;
-        private ICommand _openProfileCurrentTable;
+        private ICommand _openProfileCurrentTableCommand;
 
         private bool _mode1Phase;
         private ICommand _openImpressumCommand;
@@ -369,8 +369,8 @@ namespace DORROVO.ViewModel
             }
         }
 
-        public ICommand OpenProfileCurrentTable => _openProfileCurrentTable ??
-                                                          (_openProfileCurrentTable = new Command(OpenProfileCurrentTable_Execute));
+        public ICommand OpenProfileCurrentTableCommand => _openProfileCurrentTableCommand ??
+                                                          (_openProfileCurrentTableCommand = new Command(OpenProfileCurrentTable_Execute));
         public bool Mode1PhaseAvailable
         {
             get => _mode1PhaseAvailable;

@@ -137,14 +137,14 @@ namespace DORROVO.Tests
         public void AmpacityTableFollowsTheAddOn()
         {
             var vm = Start();
-            vm.OpenProfileCurrentTable.Execute(null);
+            vm.OpenProfileCurrentTableCommand.Execute(null);
             Assert.Equal("Strombelastbarkeit A2", Assert.IsType<ProfileCurrentTablePage>(Top).Title);
             var list = Top.FindByName<ListView>("ListView");
             Assert.Same(LayingType.A2.Profiles, list.ItemsSource);
             Assert.False(((ProfileCurrentTableViewModel)Top.BindingContext).Show1Phase);
 
             Store.SetBought(true);
-            vm.OpenProfileCurrentTable.Execute(null);
+            vm.OpenProfileCurrentTableCommand.Execute(null);
             Assert.True(((ProfileCurrentTableViewModel)Top.BindingContext).Show1Phase);
         }
 
